@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BulletSpawner : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

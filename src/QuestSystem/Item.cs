@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace QuestSystem
+{
+    [System.Serializable]
+    public class Item
+    {
+        public int id;
+        public string name;
+    }
+}

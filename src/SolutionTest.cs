@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SolutionTest : MonoBehaviour
+{
+    void Start()
+    {
+        Solution.DoIt();
+    }
+}
