@@ -178,6 +178,24 @@ public class Actor : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        Game.OnGamePlayed += StopInteracting;
+    }
+
+    private void OnDisable()
+    {
+        Game.OnGamePlayed -= StopInteracting;
+    }
+
+    /// <summary>
+    /// The game plays again after a dialog: the Actor can move again
+    /// </summary>
+    private void StopInteracting()
+    {
+        interacting = false;
+    }
+
     #region Action Commands
     /// <summary>
     /// Move right Command

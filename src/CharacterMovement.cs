@@ -51,6 +51,8 @@ public class CharacterMovement : MonoBehaviour
 
         rg = gameObject.GetComponent<Rigidbody2D>();
         lookingRight = false;
+
+        InputSystem.InputConfiguration.LoadConfiguration();
     }
 
     /// <summary>
@@ -107,6 +109,13 @@ public class CharacterMovement : MonoBehaviour
                 }
             }
         }
+
+        //fires at most once per fireRate while the shoot key is held
+        if (Input.GetKey(InputSystem.InputConfiguration.GetKeyCode(InputSystem.InputAction.Shoot)) && Time.time > nextFire)
+        {
+            nextFire = Time.time + fireRate;
+            FireShot();
+        }
     }
 
     /// <summary>
@@ -128,6 +137,7 @@ public class CharacterMovement : MonoBehaviour
             isInteracting = true;
             NPCBehaviour npc = col.gameObject.GetComponent<NPCBehaviour>();
             npcNameOnInteraction = npc.npcName;
+            npc.isInteracting = true;
         }
     }
 
@@ -150,6 +160,7 @@ public class CharacterMovement : MonoBehaviour
         {
             isInteracting = false;
             npcNameOnInteraction = string.Empty;
+            col.gameObject.GetComponent<NPCBehaviour>().isInteracting = false;
         }
     }
 

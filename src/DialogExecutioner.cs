@@ -128,6 +128,12 @@ public class DialogExecutioner : MonoBehaviour {
 	}
 
 	void GetObject(string objectToGet) {
+		int objectID = 0;
+		if (int.TryParse(objectToGet, out objectID)) {
+			InteractionSystem.Interaction.SendInteractionEvent (InteractionSystem.Interaction.Type.Collection, objectID);
+		} else {
+			InteractionSystem.Interaction.SendInteractionEvent (InteractionSystem.Interaction.Type.Collection, objectToGet);
+		}
 	}
 	void EndDialog() {
 

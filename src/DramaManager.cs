@@ -1,4 +1,3 @@
-using FactSheet;
 using System.Collections.Generic;
 using UnityEngine;
 using QuestSystem;
@@ -44,6 +43,9 @@ public class DramaManager : MonoBehaviour
 
   void Start() {
     ga_tests = gameObject.GetComponent<GA_Tests>();
+    if (start_on_load) {
+      StartCoroutine(LateStart());
+    }
   }
     
   IEnumerator LateStart() {
@@ -80,7 +82,7 @@ public class DramaManager : MonoBehaviour
        geneticScript.NumQuests = availableQuests.Count;
        geneticScript.NumPerSpecies = geneticScript.PopulationSize / (availableQuests.Count -2); 
 
-       if(QuestManager.instance.quest_origin == QuestManager.Quests_Origin.File) {
+       if(QuestManager.instance.quest_origin == QuestManager.QuestOrigin.Seed) {
         Debug.Log("Creating population from file");
         ga_tests.ReadSeedPopulation_ToSize(geneticScript.population, geneticScript.PopulationSize); 
         populationSize = geneticScript.population.Count;
@@ -135,7 +137,7 @@ public class DramaManager : MonoBehaviour
      populationSize = geneticScript.PopulationSize;
 
 
-     if(QuestManager.instance.quest_origin == QuestManager.Quests_Origin.File) {
+     if(QuestManager.instance.quest_origin == QuestManager.QuestOrigin.Seed) {
         Debug.Log("Creating population from file");
         ga_tests.ReadSeedPopulation_ToSize(geneticScript.population, geneticScript.PopulationSize); 
         populationSize = geneticScript.population.Count;

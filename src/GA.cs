@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using static QuestSystem;
+using QuestSystem;
 
 public class GA : MonoBehaviour
 {
@@ -118,6 +118,15 @@ public class GA : MonoBehaviour
         xover_num = 0;
         mut_num = 0;
 
+        List<float> best_fit_list = new List<float>();
+        List<float> average_fit_list = new List<float>();
+        List<float> diversity_list = new List<float>();
+        List<float> diversity_error_list = new List<float>();
+        List<float> diversity_median_list = new List<float>();
+        List<float> indi_size_list = new List<float>();
+        List<Individual> best_list = new List<Individual>();
+        List<Individual> worst_list = new List<Individual>();
+
         // Loop over Num Generations
         for (int i = 0; i <= NumGenerations; i++)
         {
@@ -132,6 +141,17 @@ public class GA : MonoBehaviour
             {
                 return x.fitness.CompareTo(y.fitness);
             });
+
+            // record this generation's statistics
+            best_fit_list.Add(population[0].fitness);
+            average_fit_list.Add(population.Average(ind => ind.fitness));
+            float[] diversity = test.Mean_N_StandardErrorDiversityForPop(population);
+            diversity_list.Add(diversity[0]);
+            diversity_error_list.Add(diversity[1]);
+            diversity_median_list.Add(diversity[2]);
+            indi_size_list.Add(test.AverageIndividualSize(population));
+            best_list.Add(population[0]);
+            worst_list.Add(population[population.Count - 1]);
 
             // pick best and save in a structure
             Individual Elit = population[0];
@@ -157,6 +177,9 @@ public class GA : MonoBehaviour
 
         }
         
+        test.GatherGenInfo(best_fit_list, average_fit_list, diversity_list, diversity_error_list, diversity_median_list, indi_size_list, better_children_xover, xover_num, better_children_mut, mut_num);
+        test.EndRun(best_list, worst_list);
+
         test.LevelLog(population[0].ProposedQuests);
         return population[0];
     }

@@ -282,6 +282,10 @@ namespace InkSystem {
 							
 							Ink.Runtime.Choice choice = currentPlay.story.currentChoices[i];
 
+							if (this.ignoreNextChoice) {
+								this.ignoreNextChoice = false;
+								continue;
+							}
 							dialogChoiceGroup.InsertChoice(choice);
 						}
 						while (!makeChoice) {

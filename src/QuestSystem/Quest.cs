@@ -22,6 +22,7 @@ namespace QuestSystem
         public enum Progress { Unavailable, Available, Accepted, Completed };
         private bool started = false;
         public System.Collections.Generic.List<NPCnPlaces> Placements = new System.Collections.Generic.List<NPCnPlaces>();
+        public System.Collections.Generic.List<QuestFase> fases = new System.Collections.Generic.List<QuestFase>();
 
     
 
@@ -162,6 +163,22 @@ namespace QuestSystem
 
         void CheckObjectives(Interaction.Type interaction, int objectID)
         {
+            if (essentials.currentFaseID >= fases.Count)
+            {
+                return;
+            }
+
+            QuestFase fase = fases[essentials.currentFaseID];
+            fase.CheckObjectives(interaction, objectID);
+
+            if (fase.CheckCompletion())
+            {
+                QuestManager.instance.CompleteFase();
+                if (essentials.currentFaseID >= fases.Count)
+                {
+                    SendCompleteMessage();
+                }
+            }
         }
     }
 }
