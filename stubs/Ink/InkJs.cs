@@ -1,7 +1,10 @@
 // A replacement of the ink runtime (Ink.Runtime) over inkjs: the one Jint engine, with inkjs 2.4.0
 // (runtime and compiler, embedded in Stubs.dll from stubs/node_modules), that runs every Story.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using Jint;
 using Jint.Native;
 
@@ -30,7 +33,7 @@ namespace Ink.Runtime {
 		compile: function (source) {
 			var c = new ink.Compiler(source), s;
 			try { s = c.Compile(); } catch (e) { throw new Error('ink compile failed: ' + (c.errors.length ? c.errors.join('\n') : e.message)); }
-			return new ink.Story(s.ToJson());
+			return s.ToJson();
 		},
 		cont: function (s) { return s.Continue(); },
 		canContinue: function (s) { return s.canContinue; },
@@ -56,6 +59,22 @@ namespace Ink.Runtime {
 		internal static JsValue Call(string name, params JsValue[] args) {
 			if (engine == null) Start();
 			return api.Get(name).Call(api, args);
+		}
+
+		// Compiled JSON of ink source, compiled once per process: inkjs's compiler is slow in Jint (about 10 ms a line).
+		static readonly Dictionary<string, string> compiled = new Dictionary<string, string>();
+
+		// The caller holds Gate. The compiler recurses deeply: it runs on a thread with a big stack.
+		internal static string Compile(string source) {
+			if (compiled.TryGetValue(source, out var json)) return json;
+			Exception error = null;
+			var thread = new Thread(() => {
+				try { json = Call("compile", source).AsString(); } catch (Exception e) { error = e; }
+			}, 64 << 20);
+			thread.Start();
+			thread.Join();
+			if (error != null) ExceptionDispatchInfo.Throw(error);
+			return compiled[source] = json;
 		}
 
 		static void Start() {

@@ -24,7 +24,7 @@ namespace Ink.Runtime {
 		public Story(string jsonOrSource) {
 			if (jsonOrSource == null) throw new ArgumentNullException(nameof(jsonOrSource));
 			var text = jsonOrSource.TrimStart('\uFEFF', ' ', '\t', '\r', '\n');
-			lock (InkJs.Gate) js = InkJs.Call(text.StartsWith('{') ? "json" : "compile", text);
+			lock (InkJs.Gate) js = InkJs.Call("json", text.StartsWith('{') ? text : InkJs.Compile(text));
 			variablesState = new VariablesState(this);
 			state = new StoryState(this);
 		}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using Xunit;
+
+public class TalkTests
+{
+    [Fact]
+    public void TalkingToHugoPlaysTheIdleStoryAndTheCloseButtonReturnsToTheGame()
+    {
+        using World world = new World();
+        world.Type("hold RightArrow", "wait 40", "release RightArrow");
+        string talk = world.Type("press E 3");
+        Assert.Contains("[Text] DialogHeader: Hugo", talk);
+        Assert.Contains("[Text] DialogText:  Hello, I am Hugo.", talk);
+        Assert.True(Game.isPaused);
+
+        string lines = world.PassLines(4);
+        Assert.Contains("What will you do?", lines);
+        Assert.Contains("[Text] Choice0Text: Find the key", lines);
+
+        world.Type("click Choice3", "wait 1");
+        world.Type("click Close");
+        Assert.False(Game.isPaused);
+        float x = GameObject.Find("OL").transform.position.x;
+        world.Type("hold RightArrow", "wait 10");
+        Assert.True(GameObject.Find("OL").transform.position.x > x);
+    }
+}
