@@ -157,11 +157,11 @@ public class GA : MonoBehaviour
             Individual Elit = population[0];
 
             Individual Elitist = Elit.DeepCopy();
-            population.RemoveAt(0);
 
             //at the last generation just find the best
             if (i < NumGenerations)
             {
+                population.RemoveAt(0);
                 // Create new population
                 List<Individual> newPop = new List<Individual>();
                 int children_added = 0;

@@ -30,7 +30,6 @@ namespace InputSystem
             if(!inputLoaded)
             {
                 ClearConfiguration();
-                LoadDefaultConfiguration();
                 LoadCustomConfiguration();
                 inputLoaded = true;
             }
