@@ -11,13 +11,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on.</summary>
 public class RuleTests
 {
-    static string Said(World world, Action action)
-    {
-        int start = world.Output.Length;
-        action();
-        return world.Output.Substring(start);
-    }
-
     static QuestEssentials Essentials(int id, float d, float s, float n) => new QuestEssentials { id = id, aligment = new Alignment(d, s, n) };
 
     static Individual Individual(int id, params QuestEssentials[] quests)
@@ -47,7 +40,7 @@ public class RuleTests
         using World world = new World(QuestManager.QuestOrigin.Fake);
         Actor ol = World.Find<Actor>("OL");
         InputHandler up = new InputHandler(new UpCommand(ol), 1f, true);
-        Func<int, string> hold = frames => Said(world, () => { for (int i = 0; i < frames; i++) up.Compute(true); });
+        Func<int, string> hold = frames => world.Said(() => { for (int i = 0; i < frames; i++) up.Compute(true); });
 
         // The press itself, then 1 s of 0.02 s frames: the 51st passes 1 s.
         Assert.DoesNotContain("Looking up", hold(51));
@@ -59,7 +52,7 @@ public class RuleTests
         Assert.Contains("Looking up", hold(52));
 
         InputHandler shoot = new InputHandler(new ShootCommand(ol));
-        Assert.Equal(3, Regex.Matches(Said(world, () => { for (int i = 0; i < 4; i++) shoot.Compute(true); }), "Shoot").Count);
+        Assert.Equal(3, Regex.Matches(world.Said(() => { for (int i = 0; i < 4; i++) shoot.Compute(true); }), "Shoot").Count);
     }
 
     [Fact]
@@ -69,13 +62,13 @@ public class RuleTests
         world.Type("wait 1");
         QuestManager quests = QuestManager.instance;
         const string none = "[Error] ERROR in QuestSystem: There is no active quest to complete.";
-        Assert.Contains(none, Said(world, quests.CompleteFase));
-        Assert.Contains(none, Said(world, quests.CompleteQuest));
+        Assert.Contains(none, world.Said(quests.CompleteFase));
+        Assert.Contains(none, world.Said(quests.CompleteQuest));
 
         world.Type("set \"QUEST MANAGER\" QuestManager activeQuestID 3");
         const string notAccepted = "[Error] ERROR in QuestSystem: Quest 3 has not been accepted, but game is trying to complete it.";
-        Assert.Contains(notAccepted, Said(world, quests.CompleteFase));
-        Assert.Contains(notAccepted, Said(world, quests.CompleteQuest));
+        Assert.Contains(notAccepted, world.Said(quests.CompleteFase));
+        Assert.Contains(notAccepted, world.Said(quests.CompleteQuest));
         Assert.Equal((0, 0, Quest.Progress.Available), (quests.CurrentLevel, quests.questCatalog[3].essentials.currentFaseID, quests.questCatalog[3].essentials.progress));
     }
 
@@ -107,13 +100,13 @@ public class RuleTests
     {
         using World world = new World(QuestManager.QuestOrigin.Fake);
         world.Type("wait 1");
-        Assert.Contains("Current door CentralPlaza_Pools value is: Closed", Said(world, () => DoorManager.ChangeDoor("CentralPlaza_Pools", 0)));
+        Assert.Contains("Current door CentralPlaza_Pools value is: Closed", world.Said(() => DoorManager.ChangeDoor("CentralPlaza_Pools", 0)));
         DoorManager.ChangeDoor("ObservationDeck_Pools", 1);
         Assert.Equal(Door.Status.Open, DoorManager.GetDoorValue("ObservationDeck_Pools"));
 
         const string unknown = "[Error] ERROR in DoorStates: doorName doesn't exist in dictionary";
-        Assert.Contains(unknown, Said(world, () => DoorManager.ChangeDoor("Nowhere_Else", 1)));
-        Assert.Contains(unknown, Said(world, () => Assert.Throws<KeyNotFoundException>(() => DoorManager.GetDoorValue("Else_Nowhere"))));
+        Assert.Contains(unknown, world.Said(() => DoorManager.ChangeDoor("Nowhere_Else", 1)));
+        Assert.Contains(unknown, world.Said(() => Assert.Throws<KeyNotFoundException>(() => DoorManager.GetDoorValue("Else_Nowhere"))));
     }
 
     [Fact]

@@ -9,13 +9,6 @@ using Xunit;
 /// <summary>Jobs 15 and 16: save slots and the key map, kept in persistentData through BinaryFormatter.</summary>
 public class SaveTests
 {
-    static string Said(World world, Action action)
-    {
-        int start = world.Output.Length;
-        action();
-        return world.Output.Substring(start);
-    }
-
     [Fact]
     public void SaveSlotsAreKeptInPersistentDataAndGameDataCurrentFollows()
     {
@@ -92,7 +85,7 @@ public class SaveTests
             { InputAction.Interact, KeyCode.E } }, saved);
 
         Dictionary<InputAction, KeyCode> missing = null;
-        string said = Said(world, () => missing = Serialization.Deserialize<Dictionary<InputAction, KeyCode>>("/missing.gd"));
+        string said = world.Said(() => missing = Serialization.Deserialize<Dictionary<InputAction, KeyCode>>("/missing.gd"));
         Assert.Empty(missing);
         Assert.Contains("ERROR in Deserialize: file path doesn't exist. Path: " + Application.persistentDataPath + "/missing.gd", said);
         Assert.Contains("ERROR while deserializing object Dictionary`2: FileNotFoundException", said);

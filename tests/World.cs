@@ -43,11 +43,14 @@ public sealed class World : IDisposable
     /// <summary>Types console lines, as a player would; returns what they printed.</summary>
     public string Type(params string[] lines)
     {
+        return Said(() => Array.ForEach(lines, line => PlayMode.Apply(line)));
+    }
+
+    /// <summary>Runs a call as the scripts' callers make it; returns what it printed.</summary>
+    public string Said(Action action)
+    {
         int start = output.GetStringBuilder().Length;
-        foreach (string line in lines)
-        {
-            PlayMode.Apply(line);
-        }
+        action();
         return output.ToString().Substring(start);
     }
 
