@@ -17,11 +17,15 @@ public class TalkTests
         Assert.Contains("What will you do?", lines);
         Assert.Contains("[Text] Choice0Text: Find the key", lines);
 
-        world.Type("click Choice3", "wait 1");
+        Assert.Contains("See you later.", world.Type("click Choice4", "wait 1"));
+        world.PassLines(1);
         world.Type("click Close");
         Assert.False(Game.isPaused);
         float x = GameObject.Find("OL").transform.position.x;
-        world.Type("hold RightArrow", "wait 10");
+        world.Type("hold RightArrow", "wait 10", "release RightArrow");
         Assert.True(GameObject.Find("OL").transform.position.x > x);
+
+        // The idle story's state was saved: the second talk knows the first.
+        Assert.Contains("[Text] DialogText:  Back again?", world.Type("press E 3"));
     }
 }
