@@ -10,7 +10,7 @@ public class DialogCommandTests
     public void JustChatNarratesSetsTheSceneHidesTheUnproposedChoiceChangesTheAlignmentAndEndDialogCutsIt()
     {
         using World world = new World();
-        world.Type("hold RightArrow", "wait 40", "release RightArrow", "press E 3");
+        world.TalkToHugo();
         Image background = World.Find<Image>("DialogBackground");
         Assert.Equal((Color)new Color32(148, 183, 251, 255), background.color);
         Assert.Contains("[Text] DialogText:  You are in CentralPlaza talking to Hugo.", world.PassLines(1));

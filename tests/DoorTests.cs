@@ -47,7 +47,7 @@ public class DoorTests
     public void OpenTheDeckOpensTheDeckDoorByDialogAndItStaysOpenInTheNextScene()
     {
         using World world = new World();
-        world.Type("hold RightArrow", "wait 40", "release RightArrow", "press E 3");
+        world.TalkToHugo();
         world.PassLines(4);
         world.Type("click Choice2", "wait 2");
         world.PassLines(1);

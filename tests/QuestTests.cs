@@ -5,18 +5,13 @@ using Xunit;
 
 public class QuestTests
 {
-    static void TalkToHugo(World world)
-    {
-        world.Type("hold RightArrow", "wait 40", "release RightArrow", "press E 3");
-        world.PassLines(4);
-    }
-
     [Fact]
     public void HelpJulioIsAcceptedPlaysCompletesAndTheNextLevelsProposedQuestsTakeOver()
     {
         using World world = new World();
         QuestManager quests = QuestManager.instance;
-        TalkToHugo(world);
+        world.TalkToHugo();
+        world.PassLines(4);
 
         Assert.Contains("[Text] DialogText:  Can you help me?", world.Type("click Choice1", "wait 2"));
         Assert.Equal(1, quests.activeQuestID);
@@ -46,7 +41,8 @@ public class QuestTests
         Assert.Contains("[Error] ERROR in QuestSystem: Quest 4 is unavailable", world.Type("send \"DIALOG CANVAS\" StartQuest NightSwim"));
         Assert.Equal(-1, quests.activeQuestID);
 
-        TalkToHugo(world);
+        world.TalkToHugo();
+        world.PassLines(4);
         world.Type("click Choice0", "wait 2");
         Assert.Contains("[Error] ERROR in QuestSystem: There is already and active quest of ID 0", world.Type("send \"DIALOG CANVAS\" StartQuest HelpJulio"));
         Assert.Equal(Quest.Progress.Available, quests.questCatalog[1].essentials.progress);
@@ -61,7 +57,8 @@ public class QuestTests
     {
         using World world = new World();
         QuestManager quests = QuestManager.instance;
-        TalkToHugo(world);
+        world.TalkToHugo();
+        world.PassLines(4);
         Assert.Contains("We are at step 0.", world.Type("click Choice0", "wait 2"));
 
         world.Type("send \"DIALOG CANVAS\" GetObject 7", "send \"DIALOG CANVAS\" Conversation Julio");

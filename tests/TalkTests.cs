@@ -7,8 +7,7 @@ public class TalkTests
     public void TalkingToHugoPlaysTheIdleStoryAndTheCloseButtonReturnsToTheGame()
     {
         using World world = new World();
-        world.Type("hold RightArrow", "wait 40", "release RightArrow");
-        string talk = world.Type("press E 3");
+        string talk = world.TalkToHugo();
         Assert.Contains("[Text] DialogHeader: Hugo", talk);
         Assert.Contains("[Text] DialogText:  Hello, I am Hugo.", talk);
         Assert.True(Game.isPaused);

@@ -54,6 +54,12 @@ public sealed class World : IDisposable
         return output.ToString().Substring(start);
     }
 
+    /// <summary>OL walks to Hugo and presses the Interact key; returns what that printed.</summary>
+    public string TalkToHugo()
+    {
+        return Type("hold RightArrow", "wait 40", "release RightArrow", "press E 3");
+    }
+
     /// <summary>Clicks the DialogBox for each of <paramref name="count"/> lines, a frame apart.</summary>
     public string PassLines(int count)
     {
