@@ -21,18 +21,15 @@ public class CalculatorTests
         Assert.False(calculator.calculate_num_combos);
 
         // The player starts at (0, 0, 0): a gap of 0.5, plus 1/3² for three quests.
-        calculator.target_alignment = new[] { 0.3f, 0.4f, 0f };
-        string fitness = world.Type(Calculator + "num_quests 3", Calculator + "calculate_fitness true");
+        string fitness = world.Type(Calculator + "target_alignment 0.3,0.4,0", Calculator + "num_quests 3", Calculator + "calculate_fitness true");
         Assert.Contains("0.5\n", fitness.Replace("\r", ""));
         Assert.Contains("Fitness is = " + (0.5f + 1f / 9f), fitness);
 
-        calculator.comparing_alignment = new[] { 0f, 0.4f, 0.3f };
-        Assert.Contains("Distance is = " + Mathf.Sqrt(0.18f), world.Type(Calculator + "calculate_distance true"));
+        Assert.Contains("Distance is = " + Mathf.Sqrt(0.18f), world.Type(Calculator + "comparing_alignment 0,0.4,0.3", Calculator + "calculate_distance true"));
 
-        calculator.target_combo.AddRange(new[] { 1, 2, 3 });
-        calculator.comparing_combo.AddRange(new[] { 2, 3, 4, 5 });
         // 2 ids in common: (2/3 + 2/4) / 2 alike.
-        Assert.Contains("Dif % is = " + (1f - (2f / 3f + 2f / 4f) / 2f) * 100f, world.Type(Calculator + "calculate_dif true"));
+        Assert.Contains("Dif % is = " + (1f - (2f / 3f + 2f / 4f) / 2f) * 100f,
+            world.Type(Calculator + "target_combo 1,2,3", Calculator + "comparing_combo 2,3,4,5", Calculator + "calculate_dif true"));
         Assert.False(calculator.calculate_dif);
     }
 

@@ -204,7 +204,8 @@ public class RuleTests
         }
 
         ga.RunGA_WithSpecies();
-        Assert.InRange(ga.population.Count, 16, 17);
+        // The elite in front of 16 or 17 children.
+        Assert.InRange(ga.population.Count, 17, 18);
         // 5 generations of at least 16 children, at most 2 a crossover; each child checked against its 2 parents.
         int crossovers = World.Field<List<int>>(tests, "RunListOf_CrossoverNumber").Single();
         Assert.True(crossovers >= 80 && crossovers % 2 == 0);

@@ -283,13 +283,28 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The argument as the parameter takes it; a string is read into a number, bool or enum.</summary>
+        /// <summary>The argument as the parameter takes it; a string is read into a number, bool or enum,
+        /// or into an array or List of them from comma-separated values.</summary>
         internal static bool Convert(object arg, Type type, out object value)
         {
             value = arg;
             if (arg == null) return !type.IsValueType;
             if (type.IsInstanceOfType(arg)) return true;
             if (!(arg is string text)) return false;
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (isList || (type.IsArray && type.GetArrayRank() == 1))
+            {
+                Type elementType = isList ? type.GetGenericArguments()[0] : type.GetElementType();
+                string[] parts = text.Trim().Length == 0 ? new string[0] : text.Split(',');
+                Array elements = Array.CreateInstance(elementType, parts.Length);
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    if (!Convert(parts[i], elementType, out object element) || (element == null && elementType != typeof(string))) return false;
+                    elements.SetValue(element, i);
+                }
+                value = isList ? Activator.CreateInstance(type, elements) : elements;
+                return true;
+            }
             try
             {
                 value = type.IsEnum ? Enum.Parse(type, text.Trim(), true)
