@@ -299,7 +299,7 @@ namespace UnityEngine
                 Array elements = Array.CreateInstance(elementType, parts.Length);
                 for (int i = 0; i < parts.Length; i++)
                 {
-                    if (!Convert(parts[i], elementType, out object element) || (element == null && elementType != typeof(string))) return false;
+                    if (!Convert(parts[i], elementType, out object element)) return false;
                     elements.SetValue(element, i);
                 }
                 value = isList ? Activator.CreateInstance(type, elements) : elements;
