@@ -178,6 +178,14 @@ public class Actor : MonoBehaviour
         }
     }
 
+    private void OnTriggerExit2D(Collider2D col)
+    {
+        if(col.tag == "floor")
+        {
+            grounded = false;
+        }
+    }
+
     private void OnEnable()
     {
         Game.OnGamePlayed += StopInteracting;

@@ -18,6 +18,7 @@ public class DialogExecutioner : MonoBehaviour {
 	
 		if (orders.IsBlank()) {
 			Debug.LogError("ERROR in DialogExecutioner: Orders are blank!");
+			return;
 		}
 
 		string command = string.Empty;
@@ -55,13 +56,21 @@ public class DialogExecutioner : MonoBehaviour {
 	public void AlignmentChange(string info)
 	{
 		string[] align = info.Split(',');
+		if(align.Length < 3) {
+			Debug.LogError("ERROR in DialogExecutioner: Alignment string has less than 3 values");
+			return;
+		}
 		float day = 0.0f;
 		float synth = 0.0f;
 		float night = 0.0f;
 
 		bool success = float.TryParse(align[0].Trim(), out day);
-		success = float.TryParse(align[1].Trim(), out synth);
-		success = float.TryParse(align[2].Trim(), out night);
+		success = float.TryParse(align[1].Trim(), out synth) && success;
+		success = float.TryParse(align[2].Trim(), out night) && success;
+		if(!success) {
+			Debug.LogError("ERROR in DialogExecutioner: Alignment value is not a number");
+			return;
+		}
 		FunctionsSystem.GameFunctions.instance.ChangeAlignment(day, synth, night);
 	}
 	public void SetCurrentScene(string info)
@@ -73,6 +82,10 @@ public class DialogExecutioner : MonoBehaviour {
 	public void PlaceActor(string info)
 	{
 		string[] parameters = info.Split(',');
+		if(parameters.Length < 2) {
+			Debug.LogError("ERROR in DialogExecutioner: PlaceActor needs an actor and a place");
+			return;
+		}
 		string actor = parameters[0];
 		string place = parameters[1];
 		int tween = 0;
@@ -96,6 +109,7 @@ public class DialogExecutioner : MonoBehaviour {
 		bool success = int.TryParse (parameter_array [1].Trim (), out status);
 		if (!success) {
 			Debug.LogError("No status for change door!");
+			return;
 		}
 		DoorManager.ChangeDoor (door, status);
 	}

@@ -26,6 +26,7 @@ public class DoorManager {
   public static Door.Status GetDoorValue(string doorName){
     if(!doorStates.ContainsKey(doorName)){
       Debug.LogError("ERROR in DoorStates: doorName doesn't exist in dictionary");
+      return Door.Status.Closed;
     }
 
     return (Door.Status)doorStates[doorName];

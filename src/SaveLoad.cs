@@ -60,7 +60,7 @@ public static class SaveLoad {
 	public static void LoadGames(){
 		if (System.IO.File.Exists (Application.persistentDataPath + "/savedGames.gd")) {
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter ();
-			System.IO.FileStream file = System.IO.File.Open (Application.persistentDataPath + "/savedGames.gd", System.IO.FileMode.Open);
+			using System.IO.FileStream file = System.IO.File.Open (Application.persistentDataPath + "/savedGames.gd", System.IO.FileMode.Open);
 			SaveLoad.savedGames = (GameData[])bf.Deserialize (file);
 			file.Close ();
 		}

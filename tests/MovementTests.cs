@@ -30,6 +30,12 @@ public class MovementTests
 
         Assert.Contains("Looking up", world.Type("press UpArrow 55"));
         Assert.Contains("Looking down", world.Type("press DownArrow 55"));
+
+        // Walking off the floor's end (x = 30), OL falls.
+        ol.position = new Vector3(29, 0.5f, 0);
+        world.Type("hold RightArrow", "wait 50", "release RightArrow", "wait 20");
+        Assert.False(World.Find<Actor>("OL").grounded);
+        Assert.True(ol.position.y < -1);
     }
 
     [Fact]

@@ -106,7 +106,7 @@ public class RuleTests
 
         const string unknown = "[Error] ERROR in DoorStates: doorName doesn't exist in dictionary";
         Assert.Contains(unknown, world.Said(() => DoorManager.ChangeDoor("Nowhere_Else", 1)));
-        Assert.Contains(unknown, world.Said(() => Assert.Throws<KeyNotFoundException>(() => DoorManager.GetDoorValue("Else_Nowhere"))));
+        Assert.Contains(unknown, world.Said(() => Assert.Equal(Door.Status.Closed, DoorManager.GetDoorValue("Else_Nowhere"))));
     }
 
     [Fact]

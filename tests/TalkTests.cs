@@ -26,5 +26,11 @@ public class TalkTests
 
         // The idle story's state was saved: the second talk knows the first.
         Assert.Contains("[Text] DialogText:  Back again?", world.Type("press E 3"));
+
+        // A line's text keeps what follows a second colon.
+        InkSystem.DialogManager.instance.idlePlay.SignIn(new TextAsset("=== intro ===\nHugo: Note: the pools open at 10:30.\n-> END"));
+        world.PassLines(3);
+        world.Type("click Close");
+        Assert.Contains("[Text] DialogText:  Note: the pools open at 10:30.", world.Type("press E 3"));
     }
 }

@@ -24,6 +24,11 @@ public class UiTests
         world.Type("send MelvadexChoice HideContent");
         Assert.False(choice.activeSelf);
         Assert.False(choice.GetComponent<Button>().interactable);
+
+        // A hidden choice shows again: the coroutine can't start on its inactive object.
+        choice.GetComponent<Melvadex.Choice>().ShowContent();
+        world.Type("wait 1");
+        Assert.True(choice.activeSelf && choice.GetComponent<Button>().interactable);
     }
 
     [Fact]

@@ -22,7 +22,7 @@ namespace AnimationSystem
         {
 
         }
-        private void OnDisabled()
+        private void OnDestroy()
         {
             actor.OnActionChanged -= ChangeAnimation;
         }

@@ -43,12 +43,12 @@ namespace InkSystem {
 		}
 
 		public void InsertChoice(Ink.Runtime.Choice choice) {
-			choices[currentChoiceIndex].InsertChoice(choice);
-			this.currentChoiceIndex++;
 			if (this.currentChoiceIndex >= this.choices.Length) {
 				Debug.LogError("ERROR in DialogChoiceGroup: number of links surpassed array size!");
-				this.currentChoiceIndex = 0;
+				return;
 			}
+			choices[currentChoiceIndex].InsertChoice(choice);
+			this.currentChoiceIndex++;
 		}
 
 		public void Clear() {

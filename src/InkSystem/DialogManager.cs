@@ -254,7 +254,7 @@ namespace InkSystem {
 						CharacterLine currentCharacterLine;
 						currentCharacterLine = default(CharacterLine);
 				
-						string[] characterLineDivision = currentInput.Split(':');
+						string[] characterLineDivision = currentInput.Split(new char[] {':'}, 2);
 						if(characterLineDivision.Length > 1)
 						{
 							currentCharacterLine.character = characterLineDivision[0];

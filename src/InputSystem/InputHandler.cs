@@ -59,6 +59,7 @@ namespace InputSystem
 
         public void Compute(bool keyValue)
         {
+            bool issued = false;
             //Actor is currently performing action
             if(KeyState && keyValue)
             {
@@ -69,6 +70,7 @@ namespace InputSystem
                     if(!OneTimeOnly || (OneTimeOnly && !conditionTriggered))
                     {
                         CurrentCommand.Execute();
+                        issued = true;
                         conditionTriggered = true;
                         currentHoldTime = 0f;
                     }
@@ -85,7 +87,7 @@ namespace InputSystem
 
             KeyState = keyValue;
 
-            if(OneTimeOnly && conditionTriggered)    Value = false;
+            if(OneTimeOnly)    Value = issued;
             else Value = conditionTriggered;
         }
     }

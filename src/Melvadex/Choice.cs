@@ -18,6 +18,7 @@ namespace Melvadex{
 		}
 
 		public void ShowContent(float time = 0.0f){
+			gameObject.SetActive(true);
 			StartCoroutine(FadeIn(time));
 		}
 

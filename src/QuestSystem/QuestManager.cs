@@ -172,6 +172,12 @@ namespace QuestSystem
 
         public void AcceptQuest(int questID)
         {
+            if (!IsQuestExistent(questID))
+            {
+                Debug.LogError("ERROR in QuestSystem: Quest " + questID + " doesn't exist, but game is trying to accept it.");
+                return;
+            }
+
             if (questCatalog[questID].essentials.progress == Quest.Progress.Unavailable)
             {
                 Debug.LogError("ERROR in QuestSystem: Quest " + questID + " is unavailable, but game is trying to accept it.");
@@ -279,7 +285,6 @@ namespace QuestSystem
 
         public void CompleteQuest()
         {
-            questsDoneInLvL++;
             int questID = activeQuestID;
             //If current quest is not active, drop error
             if (!IsQuestExistent(questID))
@@ -294,7 +299,7 @@ namespace QuestSystem
                 return;
             }
 
-
+            questsDoneInLvL++;
             //Complete Quest
             if(questsDoneInLvL >= QuestsPerLvlLimit && CurrentLevel < 5)
             {
@@ -346,7 +351,7 @@ namespace QuestSystem
                 questList2 = GetQuestsByLvl(CurrentLevel);
                 ChangeQuestsProgress(questList2, Quest.Progress.Available);
 
-                Debug.Log("Number of quests on level " + CurrentLevel + " is " + questList2.Count + " and they're " + questList2[0].essentials.progress);
+                Debug.Log("Number of quests on level " + CurrentLevel + " is " + questList2.Count + " and they're " + (questList2.Count > 0 ? questList2[0].essentials.progress.ToString() : "none"));
 
             }
             else

@@ -46,6 +46,8 @@ namespace QuestSystem
         public void Clear()
         {
             objectCount = 0;
+            CheckCompletion();
+            UpdateText();
         }
 
         public string TypeToString(Interaction.Type objectiveType) {
