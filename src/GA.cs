@@ -325,7 +325,7 @@ public class GA : MonoBehaviour
     {
         List<QuestEssentials> QuestsRepo = DM.availableQuests;//must remove the completed quest as well, but we can do that in the game in the quest picker save the id
 
-        List<QuestEssentials> newCombo = parent.ProposedQuests;
+        List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
         int IndexDelete = UnityEngine.Random.Range(0, parent.ProposedQuests.Count - 1);
         newCombo.Remove(newCombo[IndexDelete]);
@@ -340,7 +340,7 @@ public class GA : MonoBehaviour
     private Individual MutationAdd(Individual parent)
     {
         List<QuestEssentials> QuestsRepo = DM.availableQuests;//must remove the completed quest as well, but we can do that in the game in the quest picker save the id
-        List<QuestEssentials> newCombo = parent.ProposedQuests;
+        List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
         int Setsize = newCombo.Count;
         int IndexAdd = UnityEngine.Random.Range(0, QuestsRepo.Count - 1);
@@ -401,7 +401,7 @@ public class GA : MonoBehaviour
     {
         List<QuestEssentials> QuestsRepo = DM.availableQuests;//must remove the completed quest as well, but we can do that in the game in the quest picker save the id
 
-        List<QuestEssentials> newCombo = parent.ProposedQuests;
+        List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
         int Setsize = newCombo.ToArray().Length;
 

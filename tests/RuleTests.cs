@@ -203,6 +203,13 @@ public class RuleTests
             Assert.DoesNotContain(children.Skip(i + 1), other => duplicates.AreCombosEqual(children[i].ProposedQuests, other.ProposedQuests));
         }
 
+        // Mutations (adds and deletes) leave their parents' sets as they were.
+        ga.MutationRate = 1f;
+        List<string> parents = ga.population.Select(i => string.Join(",", i.ProposedQuests.Select(q => q.id))).ToList();
+        ga.CreateNewPopulation_WithSpecies(ga.population, new List<Individual>(), 0f, 16);
+        Assert.Equal(parents, ga.population.Select(i => string.Join(",", i.ProposedQuests.Select(q => q.id))));
+        ga.MutationRate = 0f;
+
         ga.RunGA_WithSpecies();
         // The elite in front of 16 or 17 children.
         Assert.InRange(ga.population.Count, 17, 18);
