@@ -566,7 +566,7 @@ public class GA : MonoBehaviour
 
         while (questCombination.Count < IndSize)
         {
-            int newQuestIndex = UnityEngine.Random.Range(0, NumOfQuestsAvailbale-1);
+            int newQuestIndex = UnityEngine.Random.Range(0, NumOfQuestsAvailbale);
             if (!questCombination.Contains(availableQuests[newQuestIndex]))
             {
                 questCombination.Add(availableQuests[newQuestIndex]);

@@ -217,15 +217,15 @@ public class GA_Tests : MonoBehaviour
     {
         {
             int oldSize = originalList.Count;
-            float division = oldSize / newSize;
+            float division = (float)oldSize / newSize;
             int startValue = 0;
             for (int i = 1; i <= newSize; i++)
             {            
-                int endValue = Mathf.RoundToInt(i * division);
+                int endValue = Mathf.FloorToInt(i * division);
                 int chosen = UnityEngine.Random.Range(startValue, endValue);
 
                 newList.Add(originalList[chosen]);
-                startValue = endValue + 1; 
+                startValue = endValue; 
             }
        
             Debug.Log("CW - newlist size = " + newList.Count + " size input = " + newSize);

@@ -82,6 +82,8 @@ public class QuestSearchTests
             population = World.Find<GA>("DRAMA MANAGER").population.Select(i => i.id + "," + i.ProposedQuests.Count + "," + Ids(i.ProposedQuests)).ToList();
         }
         Assert.Equal(string.Join(";", quests) + "#" + string.Join(";", population), seed);
+        // The last of the 10 available quests is picked too.
+        Assert.Contains(population, p => p.Split(',').Skip(2).Contains("9"));
 
         using (World world = new World(QuestManager.QuestOrigin.Seed, load: false))
         {
@@ -95,6 +97,15 @@ public class QuestSearchTests
                 .Select(e => e.id + "," + e.level + "," + string.Join(",", e.aligment.typeValues)));
             Assert.Equal("QuestNum29", catalog[29].essentials.name);
             Assert.Equal(population, World.Find<GA>("DRAMA MANAGER").population.Select(i => i.id + "," + i.ProposedQuests.Count + "," + Ids(i.ProposedQuests)));
+
+            // Read to 12 or to 32, the picks spread over the whole seed, up to one of its last two.
+            foreach (int size in new[] { 12, 32 })
+            {
+                world.Type("set \"DRAMA MANAGER\" GA PopulationSize " + size, "send \"DRAMA MANAGER\" StartPopulation");
+                List<Individual> read = World.Find<GA>("DRAMA MANAGER").population;
+                Assert.Equal(size, read.Count);
+                Assert.Contains(read.Last().id + "," + read.Last().ProposedQuests.Count + "," + Ids(read.Last().ProposedQuests), population.Skip(14));
+            }
         }
     }
 

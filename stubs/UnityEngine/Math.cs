@@ -149,6 +149,7 @@ namespace UnityEngine
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         /// <summary>Rounds to the nearest integer, halves to the even one.</summary>
         public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
 
         internal static float Clamp01(float t) => t < 0f ? 0f : t > 1f ? 1f : t;
         internal static string Format(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
