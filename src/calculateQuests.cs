@@ -103,7 +103,7 @@ public class calculateQuests : MonoBehaviour
             }
             else
             {
-                premiumValue = 1 / num_quests;
+                premiumValue = 1.0f / num_quests;
             }
             fitness = distance + premiumValue;
         }

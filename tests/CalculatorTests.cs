@@ -34,13 +34,13 @@ public class CalculatorTests
     }
 
     [Fact]
-    public void CalculateQuestsSizeTermPunishesOneQuestAndDropsPastFive()
+    public void CalculateQuestsSizeTermPunishesOneQuestAndIsOneOverTheCountPastFive()
     {
         using World world = new World(QuestManager.QuestOrigin.Fake);
         World.Find<calculateQuests>("DRAMA MANAGER").target_alignment = new[] { 0.3f, 0.4f, 0f };
         Assert.Contains("Fitness is = " + Mathf.Infinity, world.Type(Calculator + "num_quests 1", Calculator + "calculate_fitness true"));
         Assert.Contains("Fitness is = " + (0.5f + 1f / 25f), world.Type(Calculator + "num_quests 5", Calculator + "calculate_fitness true"));
-        Assert.Contains("Fitness is = 0.5\n", world.Type(Calculator + "num_quests 6", Calculator + "calculate_fitness true").Replace("\r", ""));
+        Assert.Contains("Fitness is = " + (0.5f + 1f / 6f), world.Type(Calculator + "num_quests 6", Calculator + "calculate_fitness true"));
     }
 
     [Fact]
