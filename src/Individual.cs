@@ -179,9 +179,9 @@ public class Individual {
     // Calculate sharing function by calculating the distance in between two individuals in features space (quest ids basically)
     private float NicheCount(List<Individual> pop, float minDist, float shareInf)
     {
-        // Sums SharingFunction over every other member of pop, matched by id, so the result is 0
-        // when no other individual is closer than minDist.
-        float sum = 0;
+        // Counts the individual itself as 1 and adds SharingFunction over every other member of pop,
+        // matched by id, so the result is 1 when no other individual is closer than minDist.
+        float sum = 1;
         foreach(Individual i in pop)
         {
             if(i.id != this.id)
@@ -266,7 +266,7 @@ public class Individual {
             }
             else
             {
-                premiumValue = 1 / ProposedQuests.Count;
+                premiumValue = 1.0f / ProposedQuests.Count;
             }
 
             fitness = fitnessTest + premiumValue;
@@ -275,8 +275,8 @@ public class Individual {
         // Check if sharing if on
         if (use_sharing)
         {
-            // Sh is the niche count, and when no other individual lies within minDist it is 0, so
-            // the division gives Infinity.
+            // Sh is the niche count, at least 1 for the individual itself, so an individual with no
+            // other within minDist keeps its fitness.
             float Sh = NicheCount(pop, minDist, shareInf);
             fitness = fitness / Sh;
         }
