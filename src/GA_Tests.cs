@@ -8,7 +8,7 @@ public class GA_Tests : MonoBehaviour
     public float Xrate,mutRate;
     public int tourSize,numQuestsTotal;
     public float biggestFit_BestFitness=-3000.0f, smallestFit_BestFitness=3000.0f;
-    public float biggestFit_WorstFitness, smallestFit_WorstFitness;
+    public float biggestFit_WorstFitness=-3000.0f, smallestFit_WorstFitness=3000.0f;
     public float best_mean,worst_mean;
     public float best_median, worst_median;
     public float deviation_best, deviation_worst;
@@ -114,7 +114,7 @@ public class GA_Tests : MonoBehaviour
         return questSave;
     }
 
-    public void ReadSeed_And_Quests(List<Quest> quest_catalog,int seed)
+    public void ReadSeed_And_Quests(List<Quest> quest_catalog,out int seed)
     {
         string mysave = File.ReadAllText("C:\\Users\\Researcher\\Desktop\\DissertationGame\\OldLady\\Assets\\GraphFiles\\Seed.txt");
         string[] fullSplit = mysave.Split('#');
@@ -708,7 +708,7 @@ public class GA_Tests : MonoBehaviour
 
         List<float> diveristy_per_ind = new List<float>();
 
-        for (int i = 0; i < List_of_Combos.Count-1; i++)
+        for (int i = 0; i < List_of_Combos.Count; i++)
         {
             final_diff = 0.0f;
             for (int j = 0; j < List_of_Combos.Count; j++)
@@ -874,10 +874,10 @@ public class GA_Tests : MonoBehaviour
         int iter_Runs= Whole_List.Count;
         foreach (List<Individual> single_list in Whole_List)
         {
-            for (int i = 0; i < single_list.Count-1; i++)
+            for (int i = 0; i < single_list.Count; i++)
             {
                 if (single_list == Whole_List[0])
-                    target_list.Add(single_list[i]);
+                    target_list.Add(single_list[i].DeepCopy());
                 else
                     target_list[i].fitness += single_list[i].fitness;
 
@@ -891,7 +891,7 @@ public class GA_Tests : MonoBehaviour
     {
         float temp_mean = 0.0f;
 
-        for (int j = 0; j < target_list.Count - 1; j++)
+        for (int j = 0; j < target_list.Count; j++)
         {
             temp_mean += target_list[j].fitness;
         }

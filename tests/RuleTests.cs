@@ -237,8 +237,8 @@ public class RuleTests
         List<Individual> population = new List<Individual> { Individual(0, q0, q1), Individual(1, q1, q2), Individual(2, q3, q4) };
         float[] diversity = tests.Mean_N_StandardErrorDiversityForPop(population);
         Assert.Equal(250f / 3f, diversity[0], 1e-4);
-        // The error and the median are taken over all but the last individual's: 75 and 75.
-        Assert.Equal(250f / 3f - 75f, diversity[1], 1e-4);
+        // The error and the median are taken over every individual's: 75, 75 and 100.
+        Assert.Equal(MathF.Sqrt((2 * 25f / 3f * 25f / 3f + 50f / 3f * 50f / 3f) / 3f), diversity[1], 1e-4);
         Assert.Equal(75f, diversity[2]);
 
         Individual Fit(float fitness) => new Individual { fitness = fitness };
