@@ -327,7 +327,7 @@ public class GA : MonoBehaviour
 
         List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
-        int IndexDelete = UnityEngine.Random.Range(0, parent.ProposedQuests.Count - 1);
+        int IndexDelete = UnityEngine.Random.Range(0, parent.ProposedQuests.Count);
         newCombo.Remove(newCombo[IndexDelete]);
 
         Individual NewInd = new Individual();
@@ -430,7 +430,7 @@ public class GA : MonoBehaviour
         else
         {
             //Remove a Random quest
-            int IndexRemove = UnityEngine.Random.Range(0, parent.ProposedQuests.Count - 1);
+            int IndexRemove = UnityEngine.Random.Range(0, parent.ProposedQuests.Count);
             newCombo.Remove(newCombo[IndexRemove]);
         }
 
@@ -499,7 +499,7 @@ public class GA : MonoBehaviour
     {
         //Assumes X point crossover - simple binary add
 
-        int totalUniqueQuests = parent_one.ProposedQuests.Count - 1;
+        int totalUniqueQuests = parent_one.ProposedQuests.Count;
 
         object[] value = { individual_id_counter, null };
 
@@ -514,7 +514,7 @@ public class GA : MonoBehaviour
             }
             else
             {
-                if (!newCombo.Contains(parent_two.ProposedQuests[i]))
+                if (i < parent_two.ProposedQuests.Count && !newCombo.Contains(parent_two.ProposedQuests[i]))
                 {
                     newCombo.Add(parent_two.ProposedQuests[i]);
                 }
