@@ -87,10 +87,10 @@ public class Solution
             return 1;
         }
 
-        // Multiplies listSize by the next combinationSize smaller values, giving combinationSize +
-        // 1 factors; for example, (4, 2) gives 4 × 3 × 2 = 24.
+        // Multiplies listSize by the next combinationSize − 1 smaller values, giving combinationSize
+        // factors; for example, (4, 2) gives 4 × 3 = 12.
         int result = listSize;
-        while (combinationSize > 0)
+        while (combinationSize > 1)
         {
             listSize--;
             result *= listSize;

@@ -70,7 +70,7 @@ public class CalculatorTests
     [Fact]
     public void SolutionFailsafesAndTheArrayPermutation()
     {
-        Assert.Equal(new[] { 0, 2, 1, 24 }, new[] {
+        Assert.Equal(new[] { 0, 2, 1, 12 }, new[] {
             Solution.CalculateNumberOfCombinations(4, 0), Solution.CalculateNumberOfCombinations(2, 3),
             Solution.CalculateNumberOfCombinations(1, 1), Solution.CalculateNumberOfCombinations(4, 2) });
         Assert.Equal(new[] { "ab", "ac", "ba", "bc", "ca", "cb" }, Solution.PermuteInCertainNumber("abc", 2));
