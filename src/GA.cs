@@ -325,9 +325,9 @@ public class GA : MonoBehaviour
     {
         List<QuestEssentials> QuestsRepo = DM.availableQuests;//must remove the completed quest as well, but we can do that in the game in the quest picker save the id
 
-        List<QuestEssentials> newCombo = parent.ProposedQuests;
+        List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
-        int IndexDelete = UnityEngine.Random.Range(0, parent.ProposedQuests.Count - 1);
+        int IndexDelete = UnityEngine.Random.Range(0, parent.ProposedQuests.Count);
         newCombo.Remove(newCombo[IndexDelete]);
 
         Individual NewInd = new Individual();
@@ -340,7 +340,7 @@ public class GA : MonoBehaviour
     private Individual MutationAdd(Individual parent)
     {
         List<QuestEssentials> QuestsRepo = DM.availableQuests;//must remove the completed quest as well, but we can do that in the game in the quest picker save the id
-        List<QuestEssentials> newCombo = parent.ProposedQuests;
+        List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
         int Setsize = newCombo.Count;
         int IndexAdd = UnityEngine.Random.Range(0, QuestsRepo.Count - 1);
@@ -401,7 +401,7 @@ public class GA : MonoBehaviour
     {
         List<QuestEssentials> QuestsRepo = DM.availableQuests;//must remove the completed quest as well, but we can do that in the game in the quest picker save the id
 
-        List<QuestEssentials> newCombo = parent.ProposedQuests;
+        List<QuestEssentials> newCombo = new List<QuestEssentials>(parent.ProposedQuests);
 
         int Setsize = newCombo.ToArray().Length;
 
@@ -430,7 +430,7 @@ public class GA : MonoBehaviour
         else
         {
             //Remove a Random quest
-            int IndexRemove = UnityEngine.Random.Range(0, parent.ProposedQuests.Count - 1);
+            int IndexRemove = UnityEngine.Random.Range(0, parent.ProposedQuests.Count);
             newCombo.Remove(newCombo[IndexRemove]);
         }
 
@@ -499,7 +499,7 @@ public class GA : MonoBehaviour
     {
         //Assumes X point crossover - simple binary add
 
-        int totalUniqueQuests = parent_one.ProposedQuests.Count - 1;
+        int totalUniqueQuests = parent_one.ProposedQuests.Count;
 
         object[] value = { individual_id_counter, null };
 
@@ -514,7 +514,7 @@ public class GA : MonoBehaviour
             }
             else
             {
-                if (!newCombo.Contains(parent_two.ProposedQuests[i]))
+                if (i < parent_two.ProposedQuests.Count && !newCombo.Contains(parent_two.ProposedQuests[i]))
                 {
                     newCombo.Add(parent_two.ProposedQuests[i]);
                 }
@@ -566,7 +566,7 @@ public class GA : MonoBehaviour
 
         while (questCombination.Count < IndSize)
         {
-            int newQuestIndex = UnityEngine.Random.Range(0, NumOfQuestsAvailbale-1);
+            int newQuestIndex = UnityEngine.Random.Range(0, NumOfQuestsAvailbale);
             if (!questCombination.Contains(availableQuests[newQuestIndex]))
             {
                 questCombination.Add(availableQuests[newQuestIndex]);

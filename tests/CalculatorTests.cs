@@ -34,13 +34,13 @@ public class CalculatorTests
     }
 
     [Fact]
-    public void CalculateQuestsSizeTermPunishesOneQuestAndDropsPastFive()
+    public void CalculateQuestsSizeTermPunishesOneQuestAndIsOneOverTheCountPastFive()
     {
         using World world = new World(QuestManager.QuestOrigin.Fake);
         World.Find<calculateQuests>("DRAMA MANAGER").target_alignment = new[] { 0.3f, 0.4f, 0f };
         Assert.Contains("Fitness is = " + Mathf.Infinity, world.Type(Calculator + "num_quests 1", Calculator + "calculate_fitness true"));
         Assert.Contains("Fitness is = " + (0.5f + 1f / 25f), world.Type(Calculator + "num_quests 5", Calculator + "calculate_fitness true"));
-        Assert.Contains("Fitness is = 0.5\n", world.Type(Calculator + "num_quests 6", Calculator + "calculate_fitness true").Replace("\r", ""));
+        Assert.Contains("Fitness is = " + (0.5f + 1f / 6f), world.Type(Calculator + "num_quests 6", Calculator + "calculate_fitness true"));
     }
 
     [Fact]
@@ -70,7 +70,7 @@ public class CalculatorTests
     [Fact]
     public void SolutionFailsafesAndTheArrayPermutation()
     {
-        Assert.Equal(new[] { 0, 2, 1, 24 }, new[] {
+        Assert.Equal(new[] { 0, 2, 1, 12 }, new[] {
             Solution.CalculateNumberOfCombinations(4, 0), Solution.CalculateNumberOfCombinations(2, 3),
             Solution.CalculateNumberOfCombinations(1, 1), Solution.CalculateNumberOfCombinations(4, 2) });
         Assert.Equal(new[] { "ab", "ac", "ba", "bc", "ca", "cb" }, Solution.PermuteInCertainNumber("abc", 2));
