@@ -79,6 +79,10 @@ public class DramaManager : MonoBehaviour
    {
 
        availableQuests = QuestManager.instance.GetEssentialsByProgress(Quest.Progress.Available);
+       if (availableQuests.Count == 0) {
+         QuestManager.instance.proposedQuests = availableQuests;
+         return;
+       }
        geneticScript.NumQuests = availableQuests.Count;
        geneticScript.NumPerSpecies = geneticScript.PopulationSize / (availableQuests.Count -2); 
 

@@ -177,6 +177,18 @@ public class QuestSearchTests
     }
 
     [Fact]
+    public void GenerateNextProposedQuestsChangesToALevelWithoutQuestsAndProposesNone()
+    {
+        using World world = new World(QuestManager.QuestOrigin.Fake);
+        int changes = 0;
+        QuestManager.OnLevelChanged += () => changes++;
+        world.Type("send \"DRAMA MANAGER\" GenerateNextProposedQuests", "send \"DRAMA MANAGER\" GenerateNextProposedQuests");
+        Assert.Contains("Number of quests on level 3 is 0", Send(world, "GenerateNextProposedQuests"));
+        Assert.Equal(3, changes);
+        Assert.Empty(QuestManager.instance.proposedQuests);
+    }
+
+    [Fact]
     public void StartOnLoadStartsTheSearchTenSecondsAfterLoad()
     {
         using World world = new World(QuestManager.QuestOrigin.Fake);
