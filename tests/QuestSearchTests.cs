@@ -20,6 +20,9 @@ public class QuestSearchTests
 
     static string Ids(IEnumerable<QuestEssentials> quests) => string.Join(",", quests.Select(q => q.id));
 
+    /// <summary>An individual as the seed file writes it: id, set size, quest ids.</summary>
+    static string SeedLine(Individual i) => i.id + "," + i.ProposedQuests.Count + "," + Ids(i.ProposedQuests);
+
     [Fact]
     public void GenerateProposedQuestsProposesTheFittestSetOfTheAvailableQuests()
     {
@@ -79,7 +82,7 @@ public class QuestSearchTests
             seed = Read(world, GraphFiles + "Seed.txt");
             quests = QuestManager.instance.questCatalog.Select(q => q.essentials)
                 .Select(e => e.id + "," + e.level + "," + string.Join(",", e.aligment.typeValues)).ToList();
-            population = World.Find<GA>("DRAMA MANAGER").population.Select(i => i.id + "," + i.ProposedQuests.Count + "," + Ids(i.ProposedQuests)).ToList();
+            population = World.Find<GA>("DRAMA MANAGER").population.Select(SeedLine).ToList();
         }
         Assert.Equal(string.Join(";", quests) + "#" + string.Join(";", population), seed);
         // The last of the 10 available quests is picked too.
@@ -96,7 +99,7 @@ public class QuestSearchTests
             Assert.Equal(quests, catalog.Select(q => q.essentials)
                 .Select(e => e.id + "," + e.level + "," + string.Join(",", e.aligment.typeValues)));
             Assert.Equal("QuestNum29", catalog[29].essentials.name);
-            Assert.Equal(population, World.Find<GA>("DRAMA MANAGER").population.Select(i => i.id + "," + i.ProposedQuests.Count + "," + Ids(i.ProposedQuests)));
+            Assert.Equal(population, World.Find<GA>("DRAMA MANAGER").population.Select(SeedLine));
 
             // Read to 12 or to 32, the picks spread over the whole seed, up to one of its last two.
             foreach (int size in new[] { 12, 32 })
@@ -104,7 +107,7 @@ public class QuestSearchTests
                 world.Type("set \"DRAMA MANAGER\" GA PopulationSize " + size, "send \"DRAMA MANAGER\" StartPopulation");
                 List<Individual> read = World.Find<GA>("DRAMA MANAGER").population;
                 Assert.Equal(size, read.Count);
-                Assert.Contains(read.Last().id + "," + read.Last().ProposedQuests.Count + "," + Ids(read.Last().ProposedQuests), population.Skip(14));
+                Assert.Contains(SeedLine(read.Last()), population.Skip(14));
             }
         }
     }
