@@ -65,12 +65,12 @@ namespace FunctionsSystem
             if (state == "start")
             {
                 narration = true;
-                dialog_background.color = new Color32(148, 183, 251, 255);
+                dialog_background.color = nightColour;
             }
             else
             {
                 narration = false;
-                dialog_background.color = new Color32(177, 148, 251, 255);
+                dialog_background.color = dayColour;
             }
         }
 
