@@ -84,7 +84,6 @@ public class FakeQuestGenerator : MonoBehaviour
         // Boundaries of each third of the level's quests
         int third_quests = num_quests / 3;
         int two_thirds_quests = third_quests * 2;
-        int three_thirds_quests = num_quests;
         // Depending on which third of list we are currently filling, fill with one type or other
         float diurnalValue;
         float synthValue;
@@ -94,26 +93,26 @@ public class FakeQuestGenerator : MonoBehaviour
         if (current_quest_num_in_lvl < third_quests)
         {
             // One third - Diurnal
-            synthValue = UnityEngine.Random.Range(0.3f, 1.0f);
+            diurnalValue = UnityEngine.Random.Range(0.3f, 1.0f);
+            synthValue = UnityEngine.Random.Range(0.0f, 0.5f);
             nocturnalValue = UnityEngine.Random.Range(0.0f, 0.5f);
-            diurnalValue = UnityEngine.Random.Range(0.0f, 0.5f);
         }
         else if (third_quests <= current_quest_num_in_lvl && current_quest_num_in_lvl < two_thirds_quests)
         {
-            // Two thirds - Nocturnal
-            synthValue = UnityEngine.Random.Range(0.0f, 0.6f);
-            nocturnalValue = UnityEngine.Random.Range(0.3f, 1.0f);
+            // Two thirds - Synthetic
             diurnalValue = UnityEngine.Random.Range(0.0f, 0.6f);
+            synthValue = UnityEngine.Random.Range(0.3f, 1.0f);
+            nocturnalValue = UnityEngine.Random.Range(0.0f, 0.6f);
         }
         else
         {
-            // Three thirds - synthetic
+            // Three thirds - Nocturnal
+            diurnalValue = UnityEngine.Random.Range(0.0f, 0.5f);
             synthValue = UnityEngine.Random.Range(0.0f, 0.5f);
-            nocturnalValue = UnityEngine.Random.Range(0.0f, 0.5f);
-            diurnalValue = UnityEngine.Random.Range(0.3f, 1.0f);
+            nocturnalValue = UnityEngine.Random.Range(0.3f, 1.0f);
         }
         // Fill
-        quest_to_align.essentials.aligment.SetAlignmentFirm(synthValue, nocturnalValue, diurnalValue);
+        quest_to_align.essentials.aligment.SetAlignmentFirm(diurnalValue, synthValue, nocturnalValue);
     }
 
     private void RandomFill(Quest quest_to_align)
@@ -122,11 +121,11 @@ public class FakeQuestGenerator : MonoBehaviour
         float synthValue;
         float nocturnalValue;
         // Each axis is drawn on its own from 0.0–1.0, with no band structure.
+        diurnalValue = UnityEngine.Random.Range(0.0f, 1.0f);
         synthValue = UnityEngine.Random.Range(0.0f, 1.0f);
         nocturnalValue = UnityEngine.Random.Range(0.0f, 1.0f);
-        diurnalValue = UnityEngine.Random.Range(0.0f, 1.0f);
         // Fill
-        quest_to_align.essentials.aligment.SetAlignmentFirm(synthValue, nocturnalValue, diurnalValue);
+        quest_to_align.essentials.aligment.SetAlignmentFirm(diurnalValue, synthValue, nocturnalValue);
     }
 
 
