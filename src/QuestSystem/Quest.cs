@@ -50,15 +50,15 @@ namespace QuestSystem
                             //For each one, see which type it is
                             if (allTag[0].Trim() == "Alignment")
                             {
-                                float angry,happy,cautious;
+                                float diurnal,synthetic,nocturnal;
 
-                                float.TryParse(allValues[0].Trim(), out angry); //angry
-                                float.TryParse(allValues[1].Trim(), out happy); //happy
-                                float.TryParse(allValues[2].Trim(), out cautious); //cautious
+                                float.TryParse(allValues[0].Trim(), out diurnal);
+                                float.TryParse(allValues[1].Trim(), out synthetic);
+                                float.TryParse(allValues[2].Trim(), out nocturnal);
 
-                                essentials.aligment.typeValues[0] = angry;
-                                essentials.aligment.typeValues[1] = happy;
-                                essentials.aligment.typeValues[2] = cautious;
+                                essentials.aligment.typeValues[0] = diurnal;
+                                essentials.aligment.typeValues[1] = synthetic;
+                                essentials.aligment.typeValues[2] = nocturnal;
                             }
                             else
                             if (allTag[0].Trim() == "QuestName")
