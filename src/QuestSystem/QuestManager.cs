@@ -18,7 +18,7 @@ namespace QuestSystem
         public int QuestsPerLvlLimit = 1;
 
         public bool OpenAllQuests;
-        FakeQuestGenerator fakeyDatey;
+        FakeQuestGenerator fakeQuestGenerator;
         GA_Tests gaTests;
         GA gascript;
 
@@ -79,7 +79,7 @@ namespace QuestSystem
                 instance = this;
                 DontDestroyOnLoad(transform.gameObject);
                 SceneManager.sceneLoaded += OnSceneLoaded;
-                fakeyDatey = GetComponent<FakeQuestGenerator>();
+                fakeQuestGenerator = GetComponent<FakeQuestGenerator>();
 				gaTests = GameObject.Find("DRAMA MANAGER").GetComponent<GA_Tests>();
                 gascript = GameObject.Find("DRAMA MANAGER").GetComponent<GA>();
 
@@ -87,7 +87,7 @@ namespace QuestSystem
                 if (quest_origin == QuestOrigin.Fake)
                 {
                     Debug.Log("Creating Fake Quests");
-                    fakeyDatey.FillQuestCatalog_FakeQuests(questCatalog, num_quests_per_lvl, num_lvl, type_of_fake_data, OpenAllQuests);
+                    fakeQuestGenerator.FillQuestCatalog_FakeQuests(questCatalog, num_quests_per_lvl, num_lvl, type_of_fake_data, OpenAllQuests);
                 }
                 else if (quest_origin == QuestOrigin.Ink)
                 {
