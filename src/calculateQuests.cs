@@ -115,13 +115,11 @@ public class calculateQuests : MonoBehaviour
     public void calculate_distance_of_combos()
     {
         // This is a plain Euclidean distance; for example, (0, 0, 0) to (0.3, 0.4, 0) gives 0.5.
-        float distance = 0.0f;
         float[] diff = new float[3];
         diff[0] = target_alignment[0] - comparing_alignment[0];
         diff[1] = target_alignment[1] - comparing_alignment[1];
         diff[2] = target_alignment[2] - comparing_alignment[2];
-        float euclidean = Mathf.Sqrt(diff[0] * diff[0] + diff[1] * diff[1] + diff[2] * diff[2]);
-        distance = euclidean;
+        float distance = Mathf.Sqrt(diff[0] * diff[0] + diff[1] * diff[1] + diff[2] * diff[2]);
         Debug.Log("Distance is = " + distance);
         calculate_distance = false;
     }
@@ -163,8 +161,8 @@ public class calculateQuests : MonoBehaviour
                 }
             }
         }
-        float frac_one = (float)matches / (float)size_one;
-        float frac_two = (float)matches / (float)size_two;
+        float frac_one = (float)matches / size_one;
+        float frac_two = (float)matches / size_two;
         float similarity = Mathf.Abs(frac_one + frac_two) / 2.0f;
         difference = 1.0f - similarity;
         float percentage = difference * 100.0f;
