@@ -564,13 +564,12 @@ public class GA_Tests : MonoBehaviour
     }
     List<int> Gather_Combo_List(List<QuestEssentials> bestbb)
     {
-        List<int> json_list = new List<int>();
+        List<int> id_list = new List<int>();
         foreach (QuestEssentials qi in bestbb)
         {
-            int qiName = qi.id;
-                 json_list.Add(qiName);
+            id_list.Add(qi.id);
         }
-        return json_list;
+        return id_list;
 
     }
 
