@@ -167,7 +167,7 @@ public class Individual {
         }
         else
         {
-            // Pseudo exponential size based fitness (eg. i want 3 individuals, so 2 has 1 сdelta means false, 1 has 2 delta means false, 3 has 0 delta)
+            // Pseudo exponential size based fitness (eg. i want 3 individuals, so 2 has 1 delta means false, 1 has 2 delta means false, 3 has 0 delta)
             float sizeBasedSol = Mathf.Max(1, (3 - ProposedQuests.Count));
             // Mean distance of the quest aligments to the regiment
             float varianceMean = CalculateRegimentDistance(ProposedQuests);
