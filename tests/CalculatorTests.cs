@@ -4,7 +4,7 @@ using QuestSystem;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 18 and 19: the Inspector's quest calculator, and Solution's permutations and combinations.</summary>
+/// <summary>The Inspector's quest calculator, and Solution's permutations and combinations.</summary>
 public class CalculatorTests
 {
     const string Calculator = "set \"DRAMA MANAGER\" calculateQuests ";

@@ -6,7 +6,7 @@ using QuestSystem;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the quest search's research tools on "DRAMA MANAGER", sent as the Inspector would.</summary>
+/// <summary>The quest search's research tools on "DRAMA MANAGER", sent as the Inspector would.</summary>
 public class QuestSearchTests
 {
     const string GaTests = @"C:\cygwin64\home\GA_Tests\";

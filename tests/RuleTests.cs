@@ -8,7 +8,7 @@ using QuestSystem;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules, branches and error paths the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths the game's features rest on.</summary>
 public class RuleTests
 {
     static QuestEssentials Essentials(int id, float d, float s, float n) => new QuestEssentials { id = id, aligment = new Alignment(d, s, n) };

@@ -6,7 +6,7 @@ using QuestSystem;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15 and 16: save slots and the key map, kept in persistentData through BinaryFormatter.</summary>
+/// <summary>Save slots and the key map, kept in persistentData through BinaryFormatter.</summary>
 public class SaveTests
 {
     [Fact]
